@@ -15,8 +15,8 @@ public class CountdownController : MonoBehaviour
     {
         gameObject.animation.Play();
         // One pip plays now and one more per delay while _count drops from 2 to 0, so four pips in
-        // all, about one second apart. _count is never reset, so a second StartCountdown gives
-        // only one extra pip.
+        // all, about one second apart. _count is reset first, so every countdown gives four.
+        _count = 2;
         WELDAVIK_Managers.Sound.PlayCountdownPip();
         StartCoroutine(DelayForNextPip(delay));
     }

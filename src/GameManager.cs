@@ -25,6 +25,16 @@ public class GameManager : MonoBehaviour {
 		RESULTS_POPUP, // pop-up while in results state
 	}
 	
+	/// <summary>
+	/// Stage numbers, as CurrentStage holds them; SHINJUKU is the last stage.
+	/// </summary>
+	public enum STAGE
+	{
+		BRIDGE = 1,
+		CITY = 2,
+		SHINJUKU = 3,
+	}
+	
 	private MODE _mode;
 	private int _currentStage;
 	private bool _showResults;

@@ -11,8 +11,8 @@ public class IconController : MonoBehaviour
 	}
     
     /// <summary>
-    /// Picks an icon from drive and controller: 0 buttons/auto, 1 buttons/manual, 2 gyro/auto, 3
-    /// gyro/manual. Any other controller mode keeps index 0. iconTextures needs at least five
+    /// Picks an icon from drive and controller: 0 screen/right hand, 1 screen/left hand, 2 tilt/right
+    /// hand, 3 tilt/left hand. Any other controller mode keeps index 0. iconTextures needs at least five
     /// entries, because SetGamepad uses 4.
     /// </summary>
     public void SetIcon()
@@ -20,7 +20,7 @@ public class IconController : MonoBehaviour
         bool manualGear = false;
         int iconIndex = 0;
 
-        if (WELDAVIK_Managers.Preferences.Data.Drive == InputManager.DRIVE.MANUAL)
+        if (WELDAVIK_Managers.Preferences.Data.Drive == InputManager.DRIVE.LEFT_HAND)
         {
             manualGear = true;
         }
@@ -28,22 +28,22 @@ public class IconController : MonoBehaviour
         // which icon mode are we dealing with -> check settings:
         if (!manualGear && WELDAVIK_Managers.Preferences.Data.Controller == InputManager.MODE.TOUCH_GYRO)
         {
-            // CONSOLE: touch + auto-gear
+            // CONSOLE: tilt + right hand
             iconIndex = 2;
         }
-        else if (!manualGear && WELDAVIK_Managers.Preferences.Data.Controller == InputManager.MODE.TOUCH_BUTTONS)
+        else if (!manualGear && WELDAVIK_Managers.Preferences.Data.Controller == InputManager.MODE.TOUCH_ONLY)
         {
-            // CONSOLE: buttons + auto-gear
+            // CONSOLE: screen + right hand
             iconIndex = 0;
         }
         else if (manualGear && WELDAVIK_Managers.Preferences.Data.Controller == InputManager.MODE.TOUCH_GYRO)
         {
-            // CONSOLE: touch + manual-gear
+            // CONSOLE: tilt + left hand
             iconIndex = 3;
         }
-        else if (manualGear && WELDAVIK_Managers.Preferences.Data.Controller == InputManager.MODE.TOUCH_BUTTONS)
+        else if (manualGear && WELDAVIK_Managers.Preferences.Data.Controller == InputManager.MODE.TOUCH_ONLY)
         {
-            // CONSOLE: buttons + manual-gear
+            // CONSOLE: screen + left hand
             iconIndex = 1;
         }
 

@@ -35,6 +35,7 @@ public class InputManager : MonoBehaviour {
 		BALANCE_BUTTON_STAY,
 		BALANCE_BUTTON_RELEASE,
 		HIDE_CONTROLLER_PANEL,
+		SWIPE_RIGHT,
 	}
 
 	
@@ -57,6 +58,7 @@ public class InputManager : MonoBehaviour {
 	
 	// Vars
 	private Vector2 controlPosition;
+	private Vector2 touchStart;
 					
 	// Accessor
 	private static CALLBACK_Input _inputCallback;
@@ -83,6 +85,20 @@ public class InputManager : MonoBehaviour {
 			// Escape is sent in every controller mode, so a callback must already be set.
 			InputCallback(InputManager.ACTION.ESCAPED, 0f);
 			
+		}
+		
+		// A touch that lifts well to the right of where it began is a right swipe.
+		if(Input.touchCount > 0)
+		{
+			Touch touch = Input.GetTouch(0);
+			if(touch.phase == TouchPhase.Began)
+			{
+				touchStart = touch.position;
+			}
+			else if(touch.phase == TouchPhase.Ended && touch.position.x - touchStart.x > 100f && InputCallback != null)
+			{
+				InputCallback(InputManager.ACTION.SWIPE_RIGHT, touch.position.x - touchStart.x);
+			}
 		}
 		
 		// Local Input (within scenes)

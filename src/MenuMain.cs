@@ -259,7 +259,7 @@ public class MenuMain : MonoBehaviour
 	private void CheckStages()
 	{
 		// UNLOCK THINGS
-		if (WELDAVIK_Managers.Data.PlayerData.StageResults[1].Mode == PlayerDataManager.MODE.NONE)
+		if (WELDAVIK_Managers.Data.PlayerData.StageResults[1].Mode == StageResult.MODE.LOCKED)
 		{
 			startExpertButton.controlIsEnabled = false;
 		}
@@ -268,7 +268,7 @@ public class MenuMain : MonoBehaviour
 			startExpertButton.controlIsEnabled = true;
 		}
 		
-		if (WELDAVIK_Managers.Data.PlayerData.StageResults[2].Mode == PlayerDataManager.MODE.NONE)
+		if (WELDAVIK_Managers.Data.PlayerData.StageResults[2].Mode == StageResult.MODE.LOCKED)
 		{
 			startProButton.controlIsEnabled = false;
 		}
@@ -428,18 +428,18 @@ public class MenuMain : MonoBehaviour
 					if (_controlFocused < 0)
 					{
 						// PRO LOCKED
-						if (WELDAVIK_Managers.Data.PlayerData.StageResults[2].Mode == PlayerDataManager.MODE.NONE)
+						if (WELDAVIK_Managers.Data.PlayerData.StageResults[2].Mode == StageResult.MODE.LOCKED)
 						{
 							_controlFocused = 2;
 						}
 						// EXPERT LOCKED
-						if (WELDAVIK_Managers.Data.PlayerData.StageResults[1].Mode == PlayerDataManager.MODE.NONE)
+						if (WELDAVIK_Managers.Data.PlayerData.StageResults[1].Mode == StageResult.MODE.LOCKED)
 						{
 							_controlFocused = 1;
 						}
 						// ALL UNLOCKED
-						if (WELDAVIK_Managers.Data.PlayerData.StageResults[2].Mode != PlayerDataManager.MODE.NONE
-							&& WELDAVIK_Managers.Data.PlayerData.StageResults[1].Mode != PlayerDataManager.MODE.NONE)
+						if (WELDAVIK_Managers.Data.PlayerData.StageResults[2].Mode != StageResult.MODE.LOCKED
+							&& WELDAVIK_Managers.Data.PlayerData.StageResults[1].Mode != StageResult.MODE.LOCKED)
 						{
 							_controlFocused = 3;
 						}
@@ -453,12 +453,12 @@ public class MenuMain : MonoBehaviour
 					// past it wraps to Back at 0.
 					int cursor = 3;
 					// PRO LOCKED
-					if (WELDAVIK_Managers.Data.PlayerData.StageResults[2].Mode == PlayerDataManager.MODE.NONE)
+					if (WELDAVIK_Managers.Data.PlayerData.StageResults[2].Mode == StageResult.MODE.LOCKED)
 					{
 						cursor = 2;
 					}
 					// EXPERT LOCKED
-					if (WELDAVIK_Managers.Data.PlayerData.StageResults[1].Mode == PlayerDataManager.MODE.NONE)
+					if (WELDAVIK_Managers.Data.PlayerData.StageResults[1].Mode == StageResult.MODE.LOCKED)
 					{
 						cursor = 1;
 					}

@@ -303,9 +303,9 @@ public class MenuStage : MonoBehaviour
 
         balanceCountdownLabel.Text = WELDAVIK_Managers.Language.StageLabelTime;
 
-        // FRONT drive puts accelerate on the right and brake on the left; any other setting
+        // RIGHT_HAND drive puts accelerate on the right and brake on the left; any other setting
         // mirrors them. The backgrounds sit at z = 1, behind their buttons.
-        if (WELDAVIK_Managers.Preferences.Data.Drive == SettingsData.DRIVE.FRONT)
+        if (WELDAVIK_Managers.Preferences.Data.Drive == InputManager.DRIVE.RIGHT_HAND)
         {
             accelButton.transform.localPosition = new Vector3(10.5f, 0, 0);
             accelButtonBg.transform.localPosition = new Vector3(10.5f, 0, 1);

@@ -105,12 +105,10 @@ public class RagdollGirlController : MonoBehaviour
 		leftFoot = skel.Find("woman_final:hips/woman_final:spine/woman_final:leftUpLeg/woman_final:leftLeg/woman_final:leftFoot");
 		leftFootIndex = skel.Find("woman_final:hips/woman_final:spine/woman_final:leftUpLeg/woman_final:leftLeg/woman_final:leftFoot/woman_final:leftFootIndex1");
 		
-		// The right leg fields are filled from the same leftUpLeg paths as the left leg, so both
-		// sides point at the same bones.
-		rightUpLeg = skel.Find("woman_final:hips/woman_final:spine/woman_final:leftUpLeg");
-		rightLeg = skel.Find("woman_final:hips/woman_final:spine/woman_final:leftUpLeg/woman_final:leftLeg");
-		rightFoot = skel.Find("woman_final:hips/woman_final:spine/woman_final:leftUpLeg/woman_final:leftLeg/woman_final:leftFoot");
-		rightFootIndex = skel.Find("woman_final:hips/woman_final:spine/woman_final:leftUpLeg/woman_final:leftLeg/woman_final:leftFoot/woman_final:leftFootIndex1");
+		rightUpLeg = skel.Find("woman_final:hips/woman_final:spine/woman_final:rightUpLeg");
+		rightLeg = skel.Find("woman_final:hips/woman_final:spine/woman_final:rightUpLeg/woman_final:rightLeg");
+		rightFoot = skel.Find("woman_final:hips/woman_final:spine/woman_final:rightUpLeg/woman_final:rightLeg/woman_final:rightFoot");
+		rightFootIndex = skel.Find("woman_final:hips/woman_final:spine/woman_final:rightUpLeg/woman_final:rightLeg/woman_final:rightFoot/woman_final:rightFootIndex1");
 		
 		// Rigidbodies are gathered from this object's children, not from doll, so the velocity
 		// only reaches the ragdoll if this component sits on or above it.

@@ -98,11 +98,10 @@ public class RagdollGuyController : MonoBehaviour
 		leftFoot = skel.Find("man_final:hips/man_final:spine/man_final:leftUpLeg/man_final:leftLeg/man_final:leftFoot");
 		leftFootIndex = skel.Find("man_final:hips/man_final:spine/man_final:leftUpLeg/man_final:leftLeg/man_final:leftFoot/man_final:leftFootIndex1");
 		
-		// As in the girl controller, the right leg fields resolve to the left leg bones.
-		rightUpLeg = skel.Find("man_final:hips/man_final:spine/man_final:leftUpLeg");
-		rightLeg = skel.Find("man_final:hips/man_final:spine/man_final:leftUpLeg/man_final:leftLeg");
-		rightFoot = skel.Find("man_final:hips/man_final:spine/man_final:leftUpLeg/man_final:leftLeg/man_final:leftFoot");
-		rightFootIndex = skel.Find("man_final:hips/man_final:spine/man_final:leftUpLeg/man_final:leftLeg/man_final:leftFoot/man_final:leftFootIndex1");
+		rightUpLeg = skel.Find("man_final:hips/man_final:spine/man_final:rightUpLeg");
+		rightLeg = skel.Find("man_final:hips/man_final:spine/man_final:rightUpLeg/man_final:rightLeg");
+		rightFoot = skel.Find("man_final:hips/man_final:spine/man_final:rightUpLeg/man_final:rightLeg/man_final:rightFoot");
+		rightFootIndex = skel.Find("man_final:hips/man_final:spine/man_final:rightUpLeg/man_final:rightLeg/man_final:rightFoot/man_final:rightFootIndex1");
 		
 		// Only rigidbodies under this object get the impact velocity, not those under doll.
 		Rigidbody[] rigidBodies = base.gameObject.GetComponentsInChildren<Rigidbody>();
