@@ -304,6 +304,7 @@ namespace UnityEngine
 		Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
 		List<AnimationState> _queue = new List<AnimationState>();
 		AnimationState _current;
+		bool _fresh;
 
 		public void AddClip(AnimationClip c, string newName)
 		{
@@ -325,8 +326,9 @@ namespace UnityEngine
 		{
 			AnimationState s = this[stateName];
 			if (s == null) { Debug.Log("The animation state " + stateName + " could not be played because it couldn't be found!"); return false; }
+			// A clip already playing goes on without rewinding, as in Unity.
 			_queue.Clear();
-			Start(s);
+			if (_current != s) Start(s);
 			return true;
 		}
 
@@ -350,14 +352,16 @@ namespace UnityEngine
 			_current = s;
 			s.time = 0f;
 			s.enabled = true;
-			Fire(s, -1f, 0f);
+			_fresh = true;
 		}
 
+		/// <summary>Moves the clip on; events at its start are sent on this first update, after the scripts' Start.</summary>
 		internal void Advance(float dt)
 		{
 			AnimationState s = _current;
 			if (s == null) return;
-			float from = s.time;
+			float from = _fresh ? -1f : s.time;
+			_fresh = false;
 			s.time += dt * s.speed;
 			Fire(s, from, s.time);
 			if (_current == s && s.time >= s.length)
