@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>A start of the game, as `dotnet run --project player` gives it, driven by the start's commands.</summary>
+public sealed class Session
+{
+	public readonly string Folder;
+	public readonly List<string> Output = new List<string>();
+	readonly Player _player;
+
+	public Session(string folder = null)
+	{
+		Folder = folder ?? Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
+		_player = new Player(Folder, Output.Add);
+	}
+
+	public Session Do(params string[] commands)
+	{
+		foreach (string command in commands) _player.Command(command);
+		return this;
+	}
+
+	public List<string> Show() { return Player.Show(); }
+	public bool Shows(string text) { return Show().Any(l => l.Contains(text)); }
+	public string Line(string start) { return Show().FirstOrDefault(l => l.TrimStart().StartsWith(start)); }
+
+	/// <summary>The intro played through to the main menu.</summary>
+	public Session ToMainMenu() { return Do("wait 9"); }
+
+	/// <summary>From the main menu into a stage, through its story intro, to the moment the ride starts.</summary>
+	public Session ToStage(string stageButton) { return Do("tap mainStartGameButton", "tap " + stageButton, "wait 7"); }
+
+	public static T Find<T>(string name) where T : Component
+	{
+		return Engine.Components<T>().First(c => c.name == name && c.gameObject.activeInHierarchy);
+	}
+}
