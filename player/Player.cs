@@ -175,8 +175,8 @@ public class Player
 			lines.Add("panel " + panel.name);
 			Controls(panel.transform, lines);
 		}
-		foreach (AudioSource source in Engine.Components<AudioSource>().Where(s => s.gameObject.activeInHierarchy))
-			foreach (string sound in source.Sounding()) lines.Add("sound " + sound);
+		foreach (var sound in Engine.Components<AudioSource>().Where(s => s.gameObject.activeInHierarchy).SelectMany(s => s.Sounding()).GroupBy(s => s))
+			lines.Add("sound " + sound.Key + (sound.Count() > 1 ? " x" + sound.Count() : ""));
 		return lines;
 	}
 
