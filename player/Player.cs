@@ -17,7 +17,7 @@ public class Player
 
 	public static void Main(string[] args)
 	{
-		Player player = new Player(args.Length > 0 ? args[0] : Path.Combine(Directory.GetCurrentDirectory(), "save"), Console.WriteLine);
+		Player player = new Player(args.Length > 0 ? args[0] : Path.Combine(Directory.GetCurrentDirectory(), "save"), Console.WriteLine, args.Contains("gamepad"));
 		if (Console.IsInputRedirected)
 		{
 			string line;
@@ -36,13 +36,14 @@ public class Player
 	}
 
 	/// <summary>A fresh start of the game with its saves in the folder: MENU_Intro is loaded.</summary>
-	public Player(string saveFolder, Action<string> output)
+	public Player(string saveFolder, Action<string> output, bool gamepad = false)
 	{
 		Engine.Reset();
 		InputManager.InputCallback = null;
 		Engine.Output = output;
 		Engine.SaveFolder = saveFolder;
 		Levels.Register();
+		if (gamepad) Engine.ConnectGamepad("gamepad");
 		Engine.LoadLevel("MENU_Intro", false);
 	}
 

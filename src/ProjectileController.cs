@@ -39,9 +39,13 @@ public class ProjectileController : MonoBehaviour
 		_nextThrow = Time.time;
     }
 	
+	/// <summary>
+	/// The tornado dies down: no more debris, and its roar fades out.
+	/// </summary>
 	public void StopGenerators()
 	{
 		_generating = false;
+		base.GetComponent<TornadoController>().SoundFadeOut();
     }
 	
 	public void StartStageThreeTornado()

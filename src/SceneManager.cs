@@ -4,8 +4,8 @@ using System.Collections;
 public class SceneManager : MonoBehaviour { 
 
 	/// <summary>
-	/// SetScene switches on these values, and MENU_INTRO and STAGE_COMMON do nothing when passed to
-	/// it.
+	/// SetScene switches on these values; MENU_INTRO only checks the platform for a gamepad, and
+	/// STAGE_COMMON does nothing when passed to it.
 	/// </summary>
 	public enum SCENE {
 		MENU_INTRO,						// Menu - Check Platform & Display Logo
@@ -56,6 +56,10 @@ public class SceneManager : MonoBehaviour {
 		
 		switch (_currentScene) {
 		case SCENE.MENU_INTRO:
+			// A gamepad connected at start-up becomes the controller.
+			if (Input.GetJoystickNames ().Length > 0) {
+				WELDAVIK_Managers.Preferences.Data.Controller = InputManager.MODE.GAMEPAD;
+			}
 			break;
 		case SCENE.MENU_LOADING:
 			WELDAVIK_Managers.Sound.StopGameMusic ();

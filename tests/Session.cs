@@ -14,10 +14,10 @@ public sealed class Session
 	public readonly List<string> Output = new List<string>();
 	readonly Player _player;
 
-	public Session(string folder = null)
+	public Session(string folder = null, bool gamepad = false)
 	{
 		Folder = folder ?? Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
-		_player = new Player(Folder, Output.Add);
+		_player = new Player(Folder, Output.Add, gamepad);
 	}
 
 	public Session Do(params string[] commands)
@@ -35,6 +35,21 @@ public sealed class Session
 
 	/// <summary>From the main menu into a stage, through its story intro, to the moment the ride starts.</summary>
 	public Session ToStage(string stageButton) { return Do("tap mainStartGameButton", "tap " + stageButton, "wait 7"); }
+
+	/// <summary>Every RALLERIA letter and the mission's boost picked up, then the finish line crossed.</summary>
+	public Session CompleteMission()
+	{
+		for (int i = 0; i < 6; i++) Do("hit Letter" + i + " Bike");
+		return Do("hit Boost2 Bike", "hit Finish Bike");
+	}
+
+	/// <summary>A stage ridden with its mission complete, the results tallied, and back to the main menu.</summary>
+	public Session FinishStage(string stageButton)
+	{
+		return ToStage(stageButton).CompleteMission().Do("wait 20", "tap resultsMenuButton", "wait 1");
+	}
+
+	public bool Loaded(string level) { return Output.Contains("level " + level); }
 
 	public static T Find<T>(string name) where T : Component
 	{

@@ -38,6 +38,7 @@ namespace UnityEngine
 		internal static HashSet<string> _held = new HashSet<string>(), _wasHeld = new HashSet<string>();
 		internal static Dictionary<string, float> _axes = new Dictionary<string, float>();
 		internal static List<Touch> _touches = new List<Touch>();
+		internal static List<string> _joysticks = new List<string>();
 
 		public static Vector3 acceleration { get; internal set; }
 		public static bool GetKeyDown(KeyCode key) { return _keysDown.Contains(key); }
@@ -45,6 +46,7 @@ namespace UnityEngine
 		public static bool GetButtonDown(string name) { return _held.Contains(name) && !_wasHeld.Contains(name); }
 		public static bool GetButtonUp(string name) { return !_held.Contains(name) && _wasHeld.Contains(name); }
 		public static float GetAxis(string name) { float v; return _axes.TryGetValue(name, out v) ? v : 0f; }
+		public static string[] GetJoystickNames() { return _joysticks.ToArray(); }
 		public static int touchCount { get { return _touches.Count; } }
 		public static Touch GetTouch(int index) { return _touches[index]; }
 		public static Touch[] touches { get { return _touches.ToArray(); } }
@@ -203,7 +205,7 @@ namespace UnityEngine
 			foreach (GameObject go in _objects.Where(o => o.transform.parent == null).ToList()) DestroyNow(go);
 			_objects.Clear(); _components.Clear(); _coroutines.Clear(); _destroys.Clear(); _pendingLoads.Clear(); _asyncLoads.Clear();
 			Errors.Clear(); LoadedLevels.Clear();
-			Input._keysDown.Clear(); Input._held.Clear(); Input._wasHeld.Clear(); Input._axes.Clear(); Input._touches.Clear(); Input.acceleration = Vector3.zero;
+			Input._keysDown.Clear(); Input._held.Clear(); Input._wasHeld.Clear(); Input._axes.Clear(); Input._touches.Clear(); Input._joysticks.Clear(); Input.acceleration = Vector3.zero; Screen.showCursor = true;
 			PlayerPrefs._values = null;
 			Time._time = 0; Time.timeScale = 1f; Frame = 0; QuitRequested = false;
 		}
@@ -277,6 +279,7 @@ namespace UnityEngine
 		public static void SetAxis(string name, float value) { Input._axes[name] = value; }
 		public static void SetAcceleration(float x) { Input.acceleration = new Vector3(x, 0f, 0f); }
 		public static void SetTouch(Touch touch) { Input._touches.Add(touch); }
+		public static void ConnectGamepad(string name) { Input._joysticks.Add(name); }
 
 		/// <summary>OBJECT is touched by OTHER's collider: its scripts' OnTriggerEnter and OnCollisionEnter.</summary>
 		public static void Hit(GameObject obj, GameObject other)
