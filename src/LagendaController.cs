@@ -57,18 +57,17 @@ public class LagendaController : MonoBehaviour
 		if(_crashed)
 			return;
 		
-		// Braking wins over the throttle; with neither the bike coasts down.
+		// Braking wins over the throttle; with neither the bike coasts down. Past the top speed, as
+		// when a boost ends, the throttle only holds it while it coasts back down.
+		float top = WELDAVIK_Managers.Score.BoostActive ? boostSpeed : topSpeed;
 		if(_braking)
 			_speed -= braking * Time.deltaTime;
+		else if(_accelerating && _speed <= top)
+			_speed = Mathf.Min(top, _speed + acceleration * Time.deltaTime);
 		else if(_accelerating)
-			_speed += acceleration * Time.deltaTime;
+			_speed = Mathf.Max(top, _speed - coasting * Time.deltaTime);
 		else
 			_speed -= coasting * Time.deltaTime;
-		
-		// Past the top speed, as when a boost ends, the bike coasts back down to it.
-		float top = WELDAVIK_Managers.Score.BoostActive ? boostSpeed : topSpeed;
-		if(_speed > top)
-			_speed = Mathf.Max(top, _speed - coasting * Time.deltaTime - acceleration * Time.deltaTime);
 		if(_speed < 0.0f)
 			_speed = 0.0f;
 		

@@ -49,10 +49,26 @@ public sealed class Session
 		return ToStage(stageButton).CompleteMission().Do("wait 20", "tap resultsMenuButton", "wait 1");
 	}
 
+	/// <summary>Runs the game a frame at a time until the condition holds, for at most the seconds given.</summary>
+	public Session Until(Func<bool> condition, float seconds = 30f)
+	{
+		for (float t = 0f; t < seconds && !condition(); t += Engine.FrameSeconds) Do("wait 0.02");
+		Assert.True(condition());
+		return this;
+	}
+
+	/// <summary>The number a HUD or results label shows.</summary>
+	public float Number(string label)
+	{
+		string line = Show().Select(l => l.TrimStart()).First(l => l.StartsWith(label + ":") || l.StartsWith(label + " ="));
+		string value = line.Substring(label.Length + 2).Trim();
+		return float.Parse(value.Split(' ')[0].TrimEnd('%'), System.Globalization.CultureInfo.InvariantCulture);
+	}
+
 	public bool Loaded(string level) { return Output.Contains("level " + level); }
 
 	public static T Find<T>(string name) where T : Component
 	{
-		return Engine.Components<T>().First(c => c.name == name && c.gameObject.activeInHierarchy);
+		return Engine.Objects().First(o => o.name == name && o.activeInHierarchy && o.GetComponent<T>() != null).GetComponent<T>();
 	}
 }

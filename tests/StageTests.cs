@@ -1,0 +1,188 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Riding the stages, played through the start's commands.</summary>
+public class StageTests
+{
+	static GameManager.MODE State { get { return WELDAVIK_Managers.Game.CurrentGameState; } }
+	static int Clones(string name) { return Engine.Objects().Count(o => o.name == name + "(Clone)"); }
+
+	[Fact]
+	public void StageRunsItsStoryThenTheHudAndTheBikeAnswersTheControls()
+	{
+		Session s = new Session().ToMainMenu().Do("tap mainStartGameButton", "tap startNoviceButton", "wait 1");
+		Assert.Equal(GameManager.MODE.STORY, State);
+		Assert.Equal(5f, Session.Find<Camera>("StoryCamera").depth);
+		Assert.False(s.Shows("panel hudPanel"));
+		s.Do("wait 6.5");
+		Assert.Equal(GameManager.MODE.GAME, State);
+		Assert.True(s.Shows("panel hudPanel") && s.Shows("panel controllerPanel") && s.Shows("panel countdownPanel"));
+		Assert.True(s.Shows("stageMissionText1: Collect Bonuses, Ralleria Letters & Be Swift"));
+		Assert.True(s.Number("stageTime") > 0f);
+		float riding = s.Number("stageSpeed");
+		s.Do("hold brakeButton 1");
+		float braked = s.Number("stageSpeed");
+		Assert.True(braked < riding - 30f);
+		s.Do("hold accelButton 1");
+		Assert.True(s.Number("stageSpeed") > braked + 15f);
+		s.Do("drag accelButton 150 0");
+		Assert.InRange(Session.Find<Transform>("Bike").eulerAngles.y, 1f, 10f);
+		Assert.Equal("guy-girl-turn-left-00", Session.Find<Animation>("Rider").Playing);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void OnlyAnActiveBikeAnswersAndBoostLiftsItsTopSpeed()
+	{
+		Session s = new Session().ToMainMenu().Do("tap mainStartGameButton", "tap startNoviceButton", "wait 1");
+		WELDAVIK_Managers.Input.Trigger(InputManager.ACTION.ACCELERATE, 1f);
+		s.Do("wait 1");
+		Assert.Equal(0f, WELDAVIK_Managers.Score.CurrentSpeed);
+		s.Do("wait 11");
+		Assert.Equal(110f, WELDAVIK_Managers.Score.CurrentSpeed);
+		s.Do("hit Boost1 Bike", "wait 2");
+		Assert.True(WELDAVIK_Managers.Score.CurrentSpeed > 140f);
+		s.Do("wait 12.5");
+		Assert.InRange(WELDAVIK_Managers.Score.CurrentSpeed, 108.5f, 111.5f);
+		WELDAVIK_Managers.Input.Trigger(InputManager.ACTION.STOP, 0f);
+		s.Do("wait 0.1");
+		Assert.Equal(0f, WELDAVIK_Managers.Score.CurrentSpeed);
+	}
+
+	[Fact]
+	public void PickUpsCountOnceEach()
+	{
+		Session s = new Session().ToMainMenu().ToStage("startNoviceButton").Do("hit Coin1 Bike", "hit Coin1 Bike", "hit Coin2 Bike", "hit Letter0 Bike", "hit Letter0 Bike", "hit Letter3 Bike");
+		Assert.Equal(2f, s.Number("stageCoins"));
+		Assert.Equal(2f, s.Number("stageBonus"));
+		Assert.True(s.Shows("sound bonusCoins") && s.Shows("sound bonusLogo"));
+		Assert.Equal(new[] { "texture1", null, null, "texture1", null, null },
+			Session.Find<RalleriaLettersController>("ralleriaLetterController").letters.Select(l => l.renderer.material.mainTexture).Select(t => t ? t.name : null));
+		s.Do("hit Boost2 Bike", "hit Boost2 Bike", "wait 1");
+		Assert.Equal(3f, s.Number("stageBonus"));
+		Assert.InRange(s.Number("stageSliderBoost"), 0.85f, 0.95f);
+		Assert.True(WELDAVIK_Managers.Score.MissionComplete);
+		Assert.False(WELDAVIK_Managers.Score.LogoComplete);
+	}
+
+	[Fact]
+	public void TwoWheelHitsCrashTheBikeIntoRagdollsAndAReplayQuestion()
+	{
+		Session s = new Session().ToMainMenu().ToStage("startNoviceButton").Do("hit FrontWheel Ground");
+		Assert.InRange(s.Number("stageSliderDamage"), 0.44f, 0.46f);
+		Assert.False(WELDAVIK_Managers.Game.HasCrashed);
+		s.Do("hit RearWheel Ground");
+		Assert.True(WELDAVIK_Managers.Game.HasCrashed);
+		RagdollGuyController guy = Session.Find<RagdollGuyController>("GuyRagdoll(Clone)");
+		RagdollGirlController girl = Session.Find<RagdollGirlController>("GirlRagdoll(Clone)");
+		Assert.Equal(new[] { "man_final:leftUpLeg", "man_final:rightUpLeg", "man_final:rightFootIndex1", "woman_final:rightUpLeg", "woman_final:rightFoot" },
+			new[] { guy.leftUpLeg.name, guy.rightUpLeg.name, guy.rightFootIndex.name, girl.rightUpLeg.name, girl.rightFoot.name });
+		Assert.True(guy.hips.GetComponent<Rigidbody>().velocity.magnitude > 10f);
+		Assert.Same(guy.hips, Session.Find<BikeCamera>("Main Camera").target);
+		Assert.False(Session.Find<Transform>("Bike").Find("Rider").gameObject.activeSelf);
+		s.Do("hit man_final:head Ground", "hit man_final:hips Ground", "hit man_final:leftFoot Water", "hit woman_final:head Ground");
+		Assert.True(s.Shows("sound guyYell (once)") && !s.Shows("sound guyYell (once) x2"));
+		Assert.True(s.Shows("sound waterSplash") && s.Shows("sound girlYell"));
+		s.Do("wait 1.6");
+		Assert.True(s.Shows("panelMessage:      Crashed!!     Replay?"));
+		Assert.False(s.Shows("panel hudPanel"));
+		s.Do("tap panelYesButton", "wait 1");
+		Assert.Equal(2, s.Output.Count(l => l == "level STAGE_1"));
+		s.Do("wait 7", "hit FrontWheel Ground", "hit FrontWheel Ground", "wait 1.6", "tap panelNoButton", "wait 1");
+		Assert.True(s.Shows("panel mainPanel"));
+	}
+
+	[Fact]
+	public void FinishStopsTheBikeTalliesTheResultsAndSavesThem()
+	{
+		Session s = new Session().ToMainMenu().ToStage("startNoviceButton").Do("hit Coin1 Bike", "hit Coin2 Bike").CompleteMission().Do("hit Finish Bike", "wait 0.6");
+		Assert.Equal(0f, WELDAVIK_Managers.Score.CurrentSpeed);
+		Assert.Equal("guy-girl-win-start", Session.Find<Animation>("Rider").Playing);
+		Assert.Equal("stage1-end", Session.Find<Animation>("StoryCamera").Playing);
+		Assert.False(s.Shows("panel hudPanel"));
+		s.Do("wait 20");
+		Assert.True(s.Shows("resultsTextPlayer_Mission: Complete"));
+		Assert.True(s.Shows("resultsTextInformation: Next Stage Unlocked!"));
+		Assert.Equal(new[] { 2f, 7f, 0f, 370f }, new[] { s.Number("resultsTextPlayer_Coins"), s.Number("resultsTextPlayer_Bonus"), s.Number("resultsTextPlayer_Damage"), s.Number("resultsTextPlayer_Points") });
+		Assert.True(s.Shows("[resultsReplayButton] REPLAY") && s.Shows("[resultsMenuButton] MENU"));
+		StageResult first = WELDAVIK_Managers.Data.PlayerData.StageResults[0];
+		Assert.Equal(new object[] { 370, StageResult.MODE.PLAYED, 1, StageResult.MODE.OPEN, 2 },
+			new object[] { first.BestPoints, first.Mode, first.Level, WELDAVIK_Managers.Data.PlayerData.StageResults[1].Mode, WELDAVIK_Managers.Data.PlayerData.CareerCoins });
+		Assert.Equal(WELDAVIK_Managers.Score.CurrentTimer, first.BestTime);
+
+		s.Do("tap resultsReplayButton", "wait 7").CompleteMission().Do("wait 20");
+		Assert.False(s.Shows("resultsTextInformation: Next"));
+		s.Do("tap resultsMenuButton", "wait 1", "tap mainStartGameButton");
+		Assert.True(s.Shows("startNovicePoints: 370") && s.Shows("startCoinsTotal: 002"));
+		Assert.Equal("starTexture2", Session.Find<StarsController>("startNoviceStars").starPanel.renderer.material.mainTexture.name);
+	}
+
+	[Fact]
+	public void ReturnPausesTheStageAndNoResumesOrShowsTheResultsDue()
+	{
+		Session s = new Session(gamepad: true).ToMainMenu().Do("button X-Button_2", "key DownArrow", "button X-Button_2", "wait 7", "key Return");
+		Assert.True(s.Shows("panelMessage: Main Menu?"));
+		Assert.False(s.Shows("panel hudPanel") || s.Shows("panel controllerPanel"));
+		s.Do("wait 0.3", "key Return");
+		Assert.Equal(GameManager.MODE.GAME, State);
+		Assert.True(s.Shows("panel hudPanel") && s.Shows("panel controllerPanel") && !s.Shows("panel panelPopup"));
+		s.CompleteMission().Do("wait 1", "key Return", "wait 5");
+		Assert.False(s.Shows("panel resultsPanel"));
+		s.Do("tap panelNoButton");
+		Assert.True(s.Shows("panel resultsPanel"));
+		s.Do("wait 20");
+		Assert.True(s.Shows("[resultsReplayButton] REPLAY (highlighted)"));
+		s.Do("key DownArrow", "key Return", "wait 1");
+		Assert.True(s.Shows("panel mainPanel"));
+	}
+
+	[Fact]
+	public void TornadoDebrisLightningShadowSkidsAndCombinedScenery()
+	{
+		Session s = new Session().ToMainMenu().Do("tap mainStartGameButton", "tap startNoviceButton", "wait 1");
+		Assert.Equal(0, Clones("Rock") + Clones("Sign"));
+		LineRenderer lightning = Session.Find<LineRenderer>("Lightning");
+		s.Until(() => lightning.enabled, 3f);
+		Assert.True(lightning.VertexCount > 2);
+		s.Do("wait 0.2");
+		Assert.False(lightning.enabled);
+
+		Transform tornado = Session.Find<Transform>("Tornado");
+		Material frames = Session.Find<TornadoController>("Tornado").tornadoMesh.renderer.material;
+		string frame = frames.mainTexture.name;
+		s.Do("wait 0.06");
+		Assert.NotEqual(frame, frames.mainTexture.name);
+		Assert.True(Vector3.Dot(tornado.forward, (Camera.main.transform.position - tornado.position).normalized) > 0.99f);
+		Assert.True(s.Shows("sound _baseLayer (loop, volume 0.20)"));
+
+		Vector3 target = Session.Find<Transform>("DebrisTarget").position;
+		s.Do("wait 6");
+		Assert.True(Clones("Rock") + Clones("Sign") > 0);
+		Assert.NotEqual(target, Session.Find<Transform>("DebrisTarget").position);
+		s.Until(() => Clones("BranchArc") > 0, 2.1f);
+		Assert.True(Session.Find<LineRenderer>("BranchArc(Clone)").enabled);
+		s.Do("wait 0.2");
+		Assert.Equal(0, Clones("BranchArc"));
+
+		Transform bike = Session.Find<Transform>("Bike");
+		Material shadow = Session.Find<BlobShadowController>("BlobShadow").renderer.material;
+		Assert.Equal(0.5f, shadow.GetColor("_TintColor").a);
+		bike.position += new Vector3(0f, 1f, 0f);
+		s.Do("wait 0.02");
+		Assert.Equal(0f, shadow.GetColor("_TintColor").a);
+		bike.position += new Vector3(2f, -1f, 0f);
+		s.Do("wait 0.02");
+		Assert.True(Session.Find<SkidmarksController>("Skidmarks").skidMarkPrefab.activeSelf && s.Shows("sound tireSqueal"));
+		s.Do("wait 0.02");
+		Assert.False(Session.Find<SkidmarksController>("Skidmarks").skidMarkPrefab.activeSelf || s.Shows("sound tireSqueal"));
+
+		Transform scenery = Session.Find<Transform>("Scenery");
+		Assert.Equal(new[] { 12, 4 }, scenery.Cast<Transform>().Where(t => t.name == "Combined mesh").Select(t => t.GetComponent<MeshFilter>().sharedMesh.vertices.Length).OrderBy(n => -n));
+		Assert.False(scenery.Find("Building0").GetComponent<MeshRenderer>().enabled);
+
+		s.Do("hit Finish Bike", "wait 7");
+		Assert.Equal(0, Clones("Rock") + Clones("Sign"));
+		Assert.False(s.Shows("sound _baseLayer"));
+	}
+}
