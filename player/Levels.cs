@@ -164,7 +164,7 @@ public static class Levels
 		ProjectileController projectiles = tornado.AddComponent<ProjectileController>();
 		projectiles.stageThreeAnimation = "tornado-stage3";
 		projectiles.balanceAnimation = "tornado-balance";
-		Clips(tornado, 8f, projectiles.stageThreeAnimation, projectiles.balanceAnimation);
+		Clips(tornado, 30f, projectiles.stageThreeAnimation, projectiles.balanceAnimation);
 		projectiles.target = Obj("DebrisTarget", scene);
 		projectiles.target.AddComponent<TargetRandomPosition>();
 		projectiles.projectiles = new[] { Debris("Rock", scene), Debris("Sign", scene) };

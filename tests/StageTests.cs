@@ -185,4 +185,67 @@ public class StageTests
 		Assert.Equal(0, Clones("Rock") + Clones("Sign"));
 		Assert.False(s.Shows("sound _baseLayer"));
 	}
+	/// <summary>Stage 3 opened in the save, then ridden into the rescue, just before the balance becomes active.</summary>
+	static Session ToRescue(bool gamepad)
+	{
+		Session s = new Session(gamepad: gamepad).Do("wait 0.1");
+		WELDAVIK_Managers.Data.PlayerData.StageResults[2].Mode = StageResult.MODE.OPEN;
+		return s.ToMainMenu().Do("tap mainStartGameButton", "tap startProButton", "wait 13.2");
+	}
+
+	[Fact]
+	public void KeepingTheBalanceThroughTheCountdownSavesTheGirlAndStage3Starts()
+	{
+		Session s = ToRescue(false);
+		Assert.Equal("tornado-balance", Session.Find<Animation>("Tornado").Playing);
+		Assert.True(s.Shows("panel balancePanel") && s.Shows("balanceCountdown: 10.0") && s.Shows("sound balanceMusic"));
+		Assert.True(s.Shows("stageMissionText1: Accelerate, Balance & Save The Girl"));
+		s.Do("hold balanceButton 0.4");
+		Transform knob = Session.Find<Transform>("balanceKnob");
+		Assert.InRange(knob.localEulerAngles.z, 65f, 80f);
+		s.Do("wait 0.2");
+		Assert.InRange(knob.localEulerAngles.z, 28f, 40f);
+		while (s.Shows("panel balancePanel")) s.Do("wait 0.2", "hold balanceButton 0.2");
+		Assert.False(s.Shows("panel panelPopup"));
+		s.Until(() => State == GameManager.MODE.GAME, 9f);
+		Assert.Null(GameObject.Find("Scene Balance Parent"));
+		Assert.Equal("tornado-stage3", Session.Find<Animation>("Tornado").Playing);
+		s.Do("wait 1");
+		Assert.True(s.Shows("stageMissionText1: Collect Ralleria Letters & 115Z Boost"));
+		s.Do("wait 2.05");
+		Assert.True(s.Shows("sound countdownPip"));
+	}
+
+	[Fact]
+	public void RopeSnapsOnlyAfterAWholeSecondOutOfRange()
+	{
+		Session s = ToRescue(true).Do("wait 0.6", "wait 0.5", "button X-Button_1 0.3");
+		Assert.False(s.Shows("panel panelPopup"));
+		Assert.True(Session.Find<Animation>("Scene Balance Parent").isPlaying);
+		s.Do("wait 1.3");
+		Assert.True(s.Shows("panelMessage:    Rope Snapped!!    Replay?"));
+		Assert.False(Session.Find<Animation>("Scene Balance Parent").isPlaying);
+		s.Do("wait 12");
+		Assert.Equal(GameManager.MODE.BALANCE_GAME_POPUP, State);
+		s.Do("tap panelYesButton", "wait 1");
+		Assert.Equal(2, s.Output.Count(l => l == "level STAGE_3"));
+	}
+
+	[Fact]
+	public void MenuSoundsFadeOutForTheStageAndComeBackWithTheMenu()
+	{
+		Session s = new Session().ToMainMenu();
+		Assert.True(s.Shows("sound Taiko_Light_Perc (loop, volume 0.60)") && s.Shows("sound tornadoHigh (loop, volume 0.10)") && s.Shows("sound tornadoBass (loop, volume 0.20)"));
+		s.Do("tap mainStartGameButton");
+		Assert.True(s.Shows("sound menuSelect (once)"));
+		s.Do("tap startNoviceButton", "wait 0.5");
+		Assert.True(WELDAVIK_Managers.Sound.HasGameAssets);
+		Assert.True(s.Shows("sound Taiko_Light_Perc") && !s.Shows("Taiko_Light_Perc (loop, volume 0.60)"));
+		s.Do("wait 2");
+		Assert.False(s.Shows("sound Taiko_Light_Perc") || s.Shows("sound tornadoHigh"));
+		Assert.True(s.Shows("sound stageMusic"));
+		s.Do("wait 5", "hit FrontWheel Ground", "hit FrontWheel Ground", "wait 1.6", "tap panelNoButton", "wait 1");
+		Assert.False(WELDAVIK_Managers.Sound.HasGameAssets);
+		Assert.True(s.Shows("sound Taiko_Light_Perc (loop, volume 0.60)") && !s.Shows("sound stageMusic"));
+	}
 }
