@@ -33,6 +33,17 @@ public class StageTests
 	}
 
 	[Fact]
+	public void StickAndTiltSteerTheBike()
+	{
+		new Session(gamepad: true).ToMainMenu().Do("button X-Button_2", "key DownArrow", "button X-Button_2", "wait 7", "axis X-Horizontal_Left 1", "wait 1");
+		Assert.InRange(Session.Find<Transform>("Bike").eulerAngles.y, 15f, 21f);
+		Assert.Equal("guy-girl-turn-right-20", Session.Find<Animation>("Rider").Playing);
+		new Session().ToMainMenu().Do("tap mainOptionsButton", "tap optionsSteerButton", "tap optionsOkayButton").ToStage("startNoviceButton").Do("tilt -0.4", "wait 1");
+		Assert.InRange(Session.Find<Transform>("Bike").eulerAngles.y, 339f, 345f);
+		Assert.False(Session.Find<UIButton>("accelButton").IsDraggable);
+	}
+
+	[Fact]
 	public void OnlyAnActiveBikeAnswersAndBoostLiftsItsTopSpeed()
 	{
 		Session s = new Session().ToMainMenu().Do("tap mainStartGameButton", "tap startNoviceButton", "wait 1");
@@ -96,7 +107,7 @@ public class StageTests
 	[Fact]
 	public void FinishStopsTheBikeTalliesTheResultsAndSavesThem()
 	{
-		Session s = new Session().ToMainMenu().ToStage("startNoviceButton").Do("hit Coin1 Bike", "hit Coin2 Bike").CompleteMission().Do("hit Finish Bike", "wait 0.6");
+		Session s = new Session().ToMainMenu().ToStage("startNoviceButton").Do("hit Coin1 Bike", "hit Coin2 Bike").CompleteMission().Do("wait 0.1", "hit Finish Bike", "wait 0.5");
 		Assert.Equal(0f, WELDAVIK_Managers.Score.CurrentSpeed);
 		Assert.Equal("guy-girl-win-start", Session.Find<Animation>("Rider").Playing);
 		Assert.Equal("stage1-end", Session.Find<Animation>("StoryCamera").Playing);
