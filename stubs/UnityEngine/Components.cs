@@ -86,7 +86,6 @@ namespace UnityEngine
 		}
 
 		public void SetPosition(int index, Vector3 position) { _positions[index] = position; }
-		public Vector3 GetPosition(int index) { return _positions[index]; }
 		internal override void OnCloned() { _positions = new List<Vector3>(_positions); }
 	}
 
@@ -101,7 +100,6 @@ namespace UnityEngine
 		public int[] triangles { get { return _triangles.SelectMany(t => t).ToArray(); } set { _triangles = new List<int[]> { value }; } }
 		public int[] GetTriangles(int submesh) { return _triangles[submesh]; }
 		public void SetTriangles(int[] triangles, int submesh) { subMeshCount = submesh + 1; _triangles[submesh] = triangles; }
-		public void RecalculateBounds() { }
 	}
 
 	public class MeshFilter : Component
@@ -123,14 +121,12 @@ namespace UnityEngine
 		public Collider collider;
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
-		public Vector3 relativeVelocity;
 	}
 
 	public struct WheelHit
 	{
 		public Vector3 point;
 		public float sidewaysSlip;
-		public float forwardSlip;
 	}
 
 	/// <summary>
@@ -155,7 +151,6 @@ namespace UnityEngine
 			if (!moved) return false;
 			hit.point = p - transform.up * radius;
 			hit.sidewaysSlip = Vector3.Dot(travel, transform.right) / travel.magnitude;
-			hit.forwardSlip = 0f;
 			return true;
 		}
 	}
@@ -163,19 +158,11 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public Vector3 angularVelocity;
-		public float mass = 1f;
-		public bool isKinematic;
-		public bool useGravity = true;
-
-		public void AddForce(Vector3 force) { velocity += force / mass; }
 	}
 
 	public struct RaycastHit
 	{
 		public Vector3 point;
-		public Vector3 normal;
-		public float distance;
 	}
 
 	public static class Physics
@@ -318,7 +305,6 @@ namespace UnityEngine
 		}
 
 		public bool isPlaying { get { return _current != null; } }
-		public bool IsPlaying(string stateName) { return _current != null && _current.name == stateName; }
 		public string Playing { get { return _current == null ? null : _current.name; } }
 
 		public bool Play() { return clip != null && Play(clip.name); }

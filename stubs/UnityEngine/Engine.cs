@@ -17,7 +17,6 @@ namespace UnityEngine
 		public static float deltaTime { get { return Engine.FrameSeconds * timeScale; } }
 		public static float fixedDeltaTime { get { return Engine.FrameSeconds; } }
 		public static float timeScale = 1f;
-		public static int frameCount { get { return Engine.Frame; } }
 	}
 
 	public enum KeyCode { None, Return, Escape, Space, UpArrow, DownArrow, LeftArrow, RightArrow }
@@ -26,7 +25,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
 		public TouchPhase phase;
@@ -49,7 +47,6 @@ namespace UnityEngine
 		public static string[] GetJoystickNames() { return _joysticks.ToArray(); }
 		public static int touchCount { get { return _touches.Count; } }
 		public static Touch GetTouch(int index) { return _touches[index]; }
-		public static Touch[] touches { get { return _touches.ToArray(); } }
 	}
 
 	public static class SleepTimeout
@@ -68,7 +65,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.Print(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Log(message); }
 		public static void LogError(object message) { Engine.Errors.Add(message.ToString()); Log(message); }
 	}
 
@@ -82,7 +78,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static string persistentDataPath { get { return Engine.SaveFolder; } }
-		public static string loadedLevelName { get { return Engine.LoadedLevels.FirstOrDefault(); } }
 		public static void LoadLevel(string name) { Engine._pendingLoads.Add(new KeyValuePair<string, bool>(name, false)); }
 		public static void LoadLevelAdditive(string name) { Engine._pendingLoads.Add(new KeyValuePair<string, bool>(name, true)); }
 
