@@ -49,6 +49,12 @@ public class Player
 
 	public void Command(string line)
 	{
+		try { Run(line); }
+		catch (Exception e) when (e is FormatException || e is ArgumentException) { Engine.Print("bad command: " + line); }
+	}
+
+	void Run(string line)
+	{
 		List<string> w = Regex.Matches(line, "\"[^\"]*\"|\\S+").Cast<Match>().Select(m => m.Value.Trim('"')).ToList();
 		if (w.Count == 0) return;
 		switch (w[0] + "/" + (w.Count - 1))
@@ -71,11 +77,13 @@ public class Player
 			case "axis/2": Engine.SetAxis(w[1], Number(w[2])); break;
 			case "tilt/1": Engine.SetAcceleration(Number(w[1])); break;
 			case "hit/2":
-				if (Find(w[1]) && Find(w[2])) { Engine.Hit(Find(w[1]), Find(w[2])); Engine.Step(); }
+				GameObject obj = Find(w[1]), other = obj ? Find(w[2]) : null;
+				if (other) { Engine.Hit(obj, other); Engine.Step(); }
 				break;
 			case "send/2":
 			case "send/3":
-				if (Find(w[1])) { Find(w[1]).SendMessage(w[2], w.Count > 3 ? Argument(w[3]) : null); Engine.Step(); }
+				GameObject receiver = Find(w[1]);
+				if (receiver) { receiver.SendMessage(w[2], w.Count > 3 ? Argument(w[3]) : null); Engine.Step(); }
 				break;
 			default: Engine.Print("unknown command: " + line); break;
 		}

@@ -168,6 +168,5 @@ public class MenuTests
 		Assert.False(s.Shows("panel controllerPanel"));
 		s.Do("button X-Button_10");
 		Assert.True(s.Shows("panel controllerPanel"));
-		Assert.Empty(Engine.Errors);
 	}
 }

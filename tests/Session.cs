@@ -23,6 +23,7 @@ public sealed class Session
 	public Session Do(params string[] commands)
 	{
 		foreach (string command in commands) _player.Command(command);
+		Assert.Empty(Engine.Errors);
 		return this;
 	}
 

@@ -29,7 +29,6 @@ public class StageTests
 		s.Do("drag accelButton 150 0");
 		Assert.InRange(Session.Find<Transform>("Bike").eulerAngles.y, 1f, 10f);
 		Assert.Equal("guy-girl-turn-left-00", Session.Find<Animation>("Rider").Playing);
-		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
