@@ -58,8 +58,6 @@ namespace UnityEngine
 	{
 		public static bool showCursor = true;
 		public static int sleepTimeout;
-		public static int width = 1024;
-		public static int height = 768;
 	}
 
 	public static class Debug
