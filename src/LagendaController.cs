@@ -204,8 +204,7 @@ public class LagendaController : MonoBehaviour
 		Vector3 velocity = base.transform.forward * (_speed / 3.6f);
 		
 		WELDAVIK_Managers.Score.CrashAndBurn();
-		StopBike();
-		SetDisabled();
+		WELDAVIK_Managers.Game.StageStopped();
 		
 		Transform seat = riderController.transform;
 		riderController.gameObject.SetActive(false);

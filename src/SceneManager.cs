@@ -56,9 +56,12 @@ public class SceneManager : MonoBehaviour {
 		
 		switch (_currentScene) {
 		case SCENE.MENU_INTRO:
-			// A gamepad connected at start-up becomes the controller.
+			// A gamepad connected at start-up becomes the controller; without one, a saved
+			// gamepad choice falls back to touch.
 			if (Input.GetJoystickNames ().Length > 0) {
 				WELDAVIK_Managers.Preferences.Data.Controller = InputManager.MODE.GAMEPAD;
+			} else if (WELDAVIK_Managers.Preferences.Data.Controller == InputManager.MODE.GAMEPAD) {
+				WELDAVIK_Managers.Preferences.Data.Controller = InputManager.MODE.TOUCH_ONLY;
 			}
 			break;
 		case SCENE.MENU_LOADING:

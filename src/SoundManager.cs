@@ -125,6 +125,7 @@ public class SoundManager : MonoBehaviour
 			{
 				_fadeOutMenuSounds = false;
 				StopMenuSounds();
+				UnloadMenuAssets();
 			}
 		}
 		

@@ -100,9 +100,9 @@ public class WindowManager : MonoBehaviour
 		{
 			switch ( action )
 			{
-			// Return outside a pop-up state opens one; in GAME it opens only while the run has
+			// Escape outside a pop-up state opens one; in GAME it opens only while the run has
 			// neither crashed nor completed.
-			case InputManager.ACTION.RETURN:
+			case InputManager.ACTION.ESCAPED:
 				if ( WELDAVIK_Managers.Game.CurrentGameState == GameManager.MODE.MAIN_MENU )
 				{
 					GameObject.Find("UI Parent").GetComponent<MenuMain>().HideAll();

@@ -9,7 +9,7 @@ public class MenuTests
 	[Fact]
 	public void FirstStartWritesDefaultsAndTheNextStartReadsTheChangesBack()
 	{
-		Session first = new Session().ToMainMenu();
+		Session first = new Session(gamepad: true).ToMainMenu();
 		Assert.True(File.Exists(Path.Combine(first.Folder, "prefs.dat")));
 		Assert.True(File.Exists(Path.Combine(first.Folder, "player.dat")));
 		Assert.Contains("PrefsVersion=0", File.ReadAllLines(Path.Combine(first.Folder, "PlayerPrefs.txt")));
@@ -20,6 +20,7 @@ public class MenuTests
 		Assert.True(second.Shows("[startNoviceButton] NOVIS"));
 		Assert.True(second.Shows("[startExpertButton] EXPERT") && !second.Shows("EXPERT (disabled)"));
 		Assert.Equal(1, WELDAVIK_Managers.Data.PlayerData.BikeVersion);
+		Assert.Equal(InputManager.MODE.TOUCH_ONLY, WELDAVIK_Managers.Preferences.Data.Controller);
 	}
 
 	[Fact]
@@ -150,19 +151,21 @@ public class MenuTests
 	[Fact]
 	public void GamepadMovesTheHighlightAndPressesButtons()
 	{
-		Session s = new Session(gamepad: true).ToMainMenu();
-		Assert.True(s.Shows("[mainStartGameButton] START GAME (highlighted)"));
+		Session s = new Session(gamepad: true).ToMainMenu().Do("key Escape");
+		Assert.True(s.Shows("panelMessage: Do You Want To Quit?"));
+		s.Do("wait 0.3", "key Return", "wait 0.3");
+		Assert.True(s.Shows("[mainStartGameButton] START GAME (highlighted)") && !s.Shows("panel panelPopup"));
 		s.Do("key DownArrow");
 		Assert.True(s.Shows("[mainSelectBikeButton] SELECT BIKE (highlighted)"));
-		s.Do("button X-Button_5", "button X-Button_2");
-		Assert.True(s.Shows("panel startPanel"));
+		s.Do("button X-Button_5", "key Return");
+		Assert.True(s.Shows("panel startPanel") && !s.Shows("panel panelPopup"));
 		s.Do("key DownArrow");
 		Assert.True(s.Shows("[startNoviceButton] NOVICE (highlighted)"));
 		s.Do("button X-Button_6");
 		Assert.True(s.Shows("[startBackButton] BACK (highlighted)"));
 		s.Do("key UpArrow");
 		Assert.True(s.Shows("[startNoviceButton] NOVICE (highlighted)"));
-		s.Do("key Escape", "button X-Button_2", "wait 7");
+		s.Do("button X-Button_2", "wait 7");
 		Assert.True(s.Shows("panel controllerPanel"));
 		s.Do("key Space");
 		Assert.False(s.Shows("panel controllerPanel"));

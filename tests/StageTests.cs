@@ -84,6 +84,7 @@ public class StageTests
 		Assert.False(WELDAVIK_Managers.Game.HasCrashed);
 		s.Do("hit RearWheel Ground");
 		Assert.True(WELDAVIK_Managers.Game.HasCrashed);
+		GameObject[] debris = Engine.Objects().Where(o => o.name == "Rock(Clone)" || o.name == "Sign(Clone)").ToArray();
 		RagdollGuyController guy = Session.Find<RagdollGuyController>("GuyRagdoll(Clone)");
 		RagdollGirlController girl = Session.Find<RagdollGirlController>("GirlRagdoll(Clone)");
 		Assert.Equal(new[] { "man_final:leftUpLeg", "man_final:rightUpLeg", "man_final:rightFootIndex1", "woman_final:rightUpLeg", "woman_final:rightFoot" },
@@ -97,6 +98,8 @@ public class StageTests
 		s.Do("wait 1.6");
 		Assert.True(s.Shows("panelMessage:      Crashed!!     Replay?"));
 		Assert.False(s.Shows("panel hudPanel"));
+		s.Do("wait 1");
+		Assert.Subset(debris.ToHashSet(), Engine.Objects().Where(o => o.name == "Rock(Clone)" || o.name == "Sign(Clone)").ToHashSet());
 		s.Do("tap panelYesButton", "wait 1");
 		Assert.Equal(2, s.Output.Count(l => l == "level STAGE_1"));
 		s.Do("wait 7", "hit FrontWheel Ground", "hit FrontWheel Ground", "wait 1.6", "tap panelNoButton", "wait 1");
@@ -129,15 +132,16 @@ public class StageTests
 	}
 
 	[Fact]
-	public void ReturnPausesTheStageAndNoResumesOrShowsTheResultsDue()
+	public void EscapePausesTheStageAndNoResumesOrShowsTheResultsDue()
 	{
-		Session s = new Session(gamepad: true).ToMainMenu().Do("button X-Button_2", "key DownArrow", "button X-Button_2", "wait 7", "key Return");
+		Assert.True(new Session().ToMainMenu().ToStage("startNoviceButton").Do("key Escape").Shows("panelMessage: Main Menu?"));
+		Session s = new Session(gamepad: true).ToMainMenu().Do("button X-Button_2", "key DownArrow", "button X-Button_2", "wait 7", "key Escape");
 		Assert.True(s.Shows("panelMessage: Main Menu?"));
 		Assert.False(s.Shows("panel hudPanel") || s.Shows("panel controllerPanel"));
 		s.Do("wait 0.3", "key Return");
 		Assert.Equal(GameManager.MODE.GAME, State);
 		Assert.True(s.Shows("panel hudPanel") && s.Shows("panel controllerPanel") && !s.Shows("panel panelPopup"));
-		s.CompleteMission().Do("wait 1", "key Return", "wait 5");
+		s.CompleteMission().Do("wait 1", "key Escape", "wait 5");
 		Assert.False(s.Shows("panel resultsPanel"));
 		s.Do("tap panelNoButton");
 		Assert.True(s.Shows("panel resultsPanel"));
@@ -252,10 +256,11 @@ public class StageTests
 		Assert.True(WELDAVIK_Managers.Sound.HasGameAssets);
 		Assert.True(s.Shows("sound Taiko_Light_Perc") && !s.Shows("Taiko_Light_Perc (loop, volume 0.60)"));
 		s.Do("wait 2");
-		Assert.False(s.Shows("sound Taiko_Light_Perc") || s.Shows("sound tornadoHigh"));
+		Assert.False(s.Shows("sound Taiko_Light_Perc") || s.Shows("sound tornadoHigh") || WELDAVIK_Managers.Sound.HasMenuAssets);
 		Assert.True(s.Shows("sound stageMusic"));
 		s.Do("wait 5", "hit FrontWheel Ground", "hit FrontWheel Ground", "wait 1.6", "tap panelNoButton", "wait 1");
 		Assert.False(WELDAVIK_Managers.Sound.HasGameAssets);
+		Assert.True(WELDAVIK_Managers.Sound.HasMenuAssets);
 		Assert.True(s.Shows("sound Taiko_Light_Perc (loop, volume 0.60)") && !s.Shows("sound stageMusic"));
 	}
 }
