@@ -184,6 +184,8 @@ public class Player
 			lines.Add("panel " + panel.name);
 			Controls(panel.transform, lines);
 		}
+		foreach (Animation animation in Engine.Components<Animation>().Where(a => a.gameObject.activeInHierarchy && a.isPlaying))
+			lines.Add("animation " + animation.name + ": " + animation.Playing);
 		foreach (var sound in Engine.Components<AudioSource>().Where(s => s.gameObject.activeInHierarchy).SelectMany(s => s.Sounding()).GroupBy(s => s))
 			lines.Add("sound " + sound.Key + (sound.Count() > 1 ? " x" + sound.Count() : ""));
 		return lines;
@@ -200,12 +202,14 @@ public class Player
 			UIScrollList scroll = t.GetComponent<UIScrollList>();
 			UIListItemContainer item = t.GetComponent<UIListItemContainer>();
 			UIButton owner = t.parent.GetComponent<UIButton>();
+			Renderer shown = t.GetComponent<Renderer>();
 			if (button != null)
 				lines.Add("  [" + t.name + "] " + button.Text + (button.controlIsEnabled ? "" : " (disabled)") + (button.controlState == UIButton.CONTROL_STATE.OVER ? " (highlighted)" : ""));
 			if (label != null && label.Text.Length > 0 && (owner == null || owner.spriteText != label)) lines.Add("  " + t.name + ": " + label.Text);
 			if (slider != null) lines.Add("  " + t.name + " = " + slider.Value.ToString("F2", CultureInfo.InvariantCulture));
 			if (scroll != null) lines.Add("  " + t.name + " scrolled " + scroll.ScrollPosition.ToString("F2", CultureInfo.InvariantCulture));
 			if (item != null && item.Text.Length > 0) lines.Add("  " + t.name + ": " + item.Text);
+			if (shown != null && shown.enabled && shown.sharedMaterial != null && shown.sharedMaterial.mainTexture) lines.Add("  " + t.name + " shows " + shown.sharedMaterial.mainTexture.name);
 			Controls(t, lines);
 		}
 	}

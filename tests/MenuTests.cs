@@ -91,7 +91,7 @@ public class MenuTests
 		Assert.Equal(0, bike.Index);
 		s.Do("tap bikeSelectLeftButton");
 		Assert.Equal(2, bike.Index);
-		Assert.Equal("colorTexture2", Session.Find<ColorController>("bikeSelectColors").colorPanel.renderer.material.mainTexture.name);
+		Assert.True(s.Shows("colorPanel shows colorTexture2"));
 		s.Do("drag bikeRotatorSlider -200 0");
 		Assert.True(bike.CurrentSpeed > 1f);
 		s.Do("tap bikeOkayButton");
@@ -110,7 +110,7 @@ public class MenuTests
 		s.Do("tap optionsDriveButton", "tap optionsSteerButton");
 		Assert.True(s.Shows("[optionsDriveButton] IBU JARI KIRI"));
 		Assert.True(s.Shows("[optionsSteerButton] PENGENDALIAN TANGAN"));
-		Assert.Equal("iconTextures3", Session.Find<IconController>("optionsIcon").iconPanel.renderer.material.mainTexture.name);
+		Assert.True(s.Shows("iconPanel shows iconTextures3"));
 		s.Do("tap optionsOkayButton");
 
 		s = new Session(s.Folder).ToMainMenu();

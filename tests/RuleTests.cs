@@ -72,7 +72,7 @@ public class RuleTests
 		WELDAVIK_Managers.Data.PlayerData.StageResults[2].Mode = StageResult.MODE.OPEN;
 		s.ToMainMenu().Do("tap mainSelectBikeButton", "tap bikeSelectLeftButton");
 		Assert.Equal(3, Session.Find<SelectBike>("bikeSelector").Index);
-		Assert.Equal("colorTexturePro3", Session.Find<ColorController>("bikeSelectColors").colorPanel.renderer.material.mainTexture.name);
+		Assert.True(s.Shows("colorPanel shows colorTexturePro3"));
 		Assert.True(Session.Find<Transform>("bikeLogoZR").gameObject.activeSelf);
 		s.Do("tap mainStartGameButton");
 	}

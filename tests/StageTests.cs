@@ -28,7 +28,7 @@ public class StageTests
 		Assert.True(s.Number("stageSpeed") > braked + 15f);
 		s.Do("drag accelButton 150 0");
 		Assert.InRange(Session.Find<Transform>("Bike").eulerAngles.y, 1f, 10f);
-		Assert.Equal("guy-girl-turn-left-00", Session.Find<Animation>("Rider").Playing);
+		Assert.True(s.Shows("animation Rider: guy-girl-turn-left-00"));
 	}
 
 	[Fact]
@@ -111,8 +111,7 @@ public class StageTests
 	{
 		Session s = new Session().ToMainMenu().ToStage("startNoviceButton").Do("hit Coin1 Bike", "hit Coin2 Bike").CompleteMission().Do("wait 0.1", "hit Finish Bike", "wait 0.5");
 		Assert.Equal(0f, WELDAVIK_Managers.Score.CurrentSpeed);
-		Assert.Equal("guy-girl-win-start", Session.Find<Animation>("Rider").Playing);
-		Assert.Equal("stage1-end", Session.Find<Animation>("StoryCamera").Playing);
+		Assert.True(s.Shows("animation Rider: guy-girl-win-start") && s.Shows("animation StoryCamera: stage1-end"));
 		Assert.False(s.Shows("panel hudPanel"));
 		s.Do("wait 20");
 		Assert.True(s.Shows("resultsTextPlayer_Mission: Complete"));
@@ -128,7 +127,7 @@ public class StageTests
 		Assert.False(s.Shows("resultsTextInformation: Next"));
 		s.Do("tap resultsMenuButton", "wait 1", "tap mainStartGameButton");
 		Assert.True(s.Shows("startNovicePoints: 370") && s.Shows("startCoinsTotal: 002"));
-		Assert.Equal("starTexture2", Session.Find<StarsController>("startNoviceStars").starPanel.renderer.material.mainTexture.name);
+		Assert.True(s.Shows("starPanel shows starTexture2"));
 	}
 
 	[Fact]
@@ -211,7 +210,7 @@ public class StageTests
 	public void KeepingTheBalanceThroughTheCountdownSavesTheGirlAndStage3Starts()
 	{
 		Session s = ToRescue(false);
-		Assert.Equal("tornado-balance", Session.Find<Animation>("Tornado").Playing);
+		Assert.True(s.Shows("animation Tornado: tornado-balance"));
 		Assert.True(s.Shows("panel balancePanel") && s.Shows("balanceCountdown: 10.0") && s.Shows("sound balanceMusic"));
 		Assert.True(s.Shows("stageMissionText1: Accelerate, Balance & Save The Girl"));
 		s.Do("hold balanceButton 0.4");
@@ -223,7 +222,7 @@ public class StageTests
 		Assert.False(s.Shows("panel panelPopup"));
 		s.Until(() => State == GameManager.MODE.GAME, 9f);
 		Assert.Null(GameObject.Find("Scene Balance Parent"));
-		Assert.Equal("tornado-stage3", Session.Find<Animation>("Tornado").Playing);
+		Assert.True(s.Shows("animation Tornado: tornado-stage3"));
 		s.Do("wait 1");
 		Assert.True(s.Shows("stageMissionText1: Collect Ralleria Letters & 115Z Boost"));
 		s.Do("wait 2.05");
