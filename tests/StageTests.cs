@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -7,6 +8,7 @@ public class StageTests
 {
 	static GameManager.MODE State { get { return WELDAVIK_Managers.Game.CurrentGameState; } }
 	static int Clones(string name) { return Engine.Objects().Count(o => o.name == name + "(Clone)"); }
+	static HashSet<GameObject> Debris() { return Engine.Objects().Where(o => o.name == "Rock(Clone)" || o.name == "Sign(Clone)").ToHashSet(); }
 
 	[Fact]
 	public void StageRunsItsStoryThenTheHudAndTheBikeAnswersTheControls()
@@ -84,7 +86,7 @@ public class StageTests
 		Assert.False(WELDAVIK_Managers.Game.HasCrashed);
 		s.Do("hit RearWheel Ground");
 		Assert.True(WELDAVIK_Managers.Game.HasCrashed);
-		GameObject[] debris = Engine.Objects().Where(o => o.name == "Rock(Clone)" || o.name == "Sign(Clone)").ToArray();
+		HashSet<GameObject> debris = Debris();
 		RagdollGuyController guy = Session.Find<RagdollGuyController>("GuyRagdoll(Clone)");
 		RagdollGirlController girl = Session.Find<RagdollGirlController>("GirlRagdoll(Clone)");
 		Assert.Equal(new[] { "man_final:leftUpLeg", "man_final:rightUpLeg", "man_final:rightFootIndex1", "woman_final:rightUpLeg", "woman_final:rightFoot" },
@@ -99,7 +101,7 @@ public class StageTests
 		Assert.True(s.Shows("panelMessage:      Crashed!!     Replay?"));
 		Assert.False(s.Shows("panel hudPanel"));
 		s.Do("wait 1");
-		Assert.Subset(debris.ToHashSet(), Engine.Objects().Where(o => o.name == "Rock(Clone)" || o.name == "Sign(Clone)").ToHashSet());
+		Assert.Subset(debris, Debris());
 		s.Do("tap panelYesButton", "wait 1");
 		Assert.Equal(2, s.Output.Count(l => l == "level STAGE_1"));
 		s.Do("wait 7", "hit FrontWheel Ground", "hit FrontWheel Ground", "wait 1.6", "tap panelNoButton", "wait 1");
