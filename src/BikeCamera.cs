@@ -56,7 +56,7 @@ public class BikeCamera : MonoBehaviour {
         currentRotationAngle = Mathf.LerpAngle (currentRotationAngle, wantedRotationAngle, rotationDamping * Time.deltaTime);
 
         // Damp the height
-        currentHeight = Mathf.Lerp (currentHeight, wantedHeight, heightDamping);
+        currentHeight = Mathf.Lerp (currentHeight, wantedHeight, heightDamping * Time.deltaTime);
 
         // Convert the angle into a rotation
         Quaternion currentRotation = Quaternion.Euler (0, currentRotationAngle, 0);

@@ -18,9 +18,10 @@ public class BranchArc : MonoBehaviour
 		int currentPoint = 1;
 		LR.enabled = true;
 		LR.SetPosition(0, transform.position); // origin arc			
-		// Stops when within 80% of this object's height of a point 10 units along x from the
-		// target. For example, at a height of 5 the arc ends within 4 units.
-		while(Vector3.Distance(target.transform.position + new Vector3(10f, 0f, 0f), currentPosition) > transform.position.y * 0.8f) {
+		// Stops when within 80% of this object's height of the target, or within the longest
+		// segment of it, so an arc fired low or below ground still ends. For example, at a height
+		// of 20 the arc ends within 16 units.
+		while(Vector3.Distance(target.transform.position, currentPosition) > Mathf.Max(transform.position.y * 0.8f, arcLength * arcVariation)) {
 			LR.SetVertexCount(currentPoint + 1);			
 			Vector3 direction = target.transform.position - currentPosition; // direction toward target
 			direction.Normalize();			

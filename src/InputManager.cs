@@ -185,14 +185,15 @@ public class InputManager : MonoBehaviour {
 			}
 			
 			// analog control to rotate and handle
+			Vector2 lastPosition = controlPosition;
 			controlPosition.x = Input.GetAxis("X-Horizontal_Left") * 0.2f;				
 			// Stick values are scaled by 0.2, so full deflection sends ±0.2. The tilt path scales
 			// by 0.5 instead.
 			controlPosition.y = Input.GetAxis("X-Vertical_Left") * 0.2f; // forward / backward			
-			// A zero axis sends nothing, so listeners keep their last value after the stick is
-			// released.
-			if(controlPosition.x != 0) { InputCallback(InputManager.ACTION.HORIZONTAL, controlPosition.x); }
-			if(controlPosition.y != 0) { InputCallback(InputManager.ACTION.VERTICAL, controlPosition.y); }
+			// A zero axis sends nothing, except once when the stick comes back to the centre, so
+			// listeners let go of the last deflection.
+			if(controlPosition.x != 0 || lastPosition.x != 0) { InputCallback(InputManager.ACTION.HORIZONTAL, controlPosition.x); }
+			if(controlPosition.y != 0 || lastPosition.y != 0) { InputCallback(InputManager.ACTION.VERTICAL, controlPosition.y); }
 			
 		}
 	}

@@ -46,6 +46,7 @@ public class LightningArc : MonoBehaviour
 		Vector3 currentPosition = transform.position;
 		int currentPoint = 1;
 		LR.enabled = true;
+		LR.SetVertexCount(currentPoint);
 		LR.SetPosition(0, transform.position); // origin arc			
 		// Adds segments until within 1 unit of the target. With the defaults each step is 1 to 1.5
 		// units long.

@@ -172,6 +172,7 @@ public class MenuMain : MonoBehaviour
 		else
 		{
 			mainSelectBikeButton.spriteText.SetCharacterSize(1f);
+			mainSelectBikeButton.spriteText.SetLineSpacing(1f);
 		}
 		mainOptionsButton.Text = WELDAVIK_Managers.Language.ButtonOptions;
 		mainAboutButton.Text = WELDAVIK_Managers.Language.ButtonAbout;
@@ -236,6 +237,7 @@ public class MenuMain : MonoBehaviour
 		else
 		{
 			optionsSteerButton.spriteText.SetCharacterSize(1f);
+			optionsSteerButton.spriteText.SetLineSpacing(1f);
 		}
 		optionsOkayButton.Text = WELDAVIK_Managers.Language.ButtonOkay;
 		optionsLanguageLabel.Text = WELDAVIK_Managers.Language.LabelLanguage;

@@ -104,6 +104,7 @@ public class SceneManager : MonoBehaviour {
 				StartCoroutine (LoadGameAsync ("STAGE_1"));
 			}  else {
 				Application.LoadLevel("STAGE_1"); 
+				Application.LoadLevelAdditive ("STAGE_Common");
 			}
 			break;
 		case SCENE.STAGE_2:
@@ -112,6 +113,7 @@ public class SceneManager : MonoBehaviour {
 				StartCoroutine (LoadGameAsync ("STAGE_2"));
 			}  else {
 				Application.LoadLevel("STAGE_2"); 
+				Application.LoadLevelAdditive ("STAGE_Common");
 			}
 			break;
 		case SCENE.STAGE_3:
@@ -120,6 +122,7 @@ public class SceneManager : MonoBehaviour {
 				StartCoroutine (LoadGameAsync ("STAGE_3"));
 			}  else {
 				Application.LoadLevel("STAGE_3"); 
+				Application.LoadLevelAdditive ("STAGE_Common");
 			}
 			break;
 		case SCENE.READY_TO_QUIT:

@@ -317,7 +317,7 @@ public class ScoreManager : MonoBehaviour {
 			}
 			// Boost falls linearly from 100 to 0 over _boostDuration seconds; with 10 seconds,
 			// there are 5 seconds left when the boost reads 50.
-			_boost = (_boostTimer - Time.time) * (100/_boostDuration); // Boost
+			_boost = Mathf.Max(0f, (_boostTimer - Time.time) * (100/_boostDuration)); // Boost
 		}
 
 		if (WELDAVIK_Managers.Game.HasCrashed) {

@@ -206,11 +206,13 @@ public class SoundManager : MonoBehaviour
 
 	public void FadeInMenuSounds()
 	{
+		_fadeOutMenuSounds = false;
 		_fadeInMenuSounds = true;
 	}
 
 	public void FadeOutMenuSounds()
 	{
+		_fadeInMenuSounds = false;
 		_fadeOutMenuSounds = true;
 	}
 

@@ -50,7 +50,7 @@ public class WELDAVIK_Managers : MonoBehaviour {
 		_gameManager = GetComponentInChildren<GameManager>();
 				
 		// Check if there is any missing managers, if yes report an error // Status manager is an exception
-		if(!_preferenceManager || !_sceneManager || !_inputManager || !_dataManager || !_soundManager || !_windowManager || !_scoreManager || !_gameManager || !_languageManager) { Status.Display("WELDAVIK_Managers: Couldn't find one of the managers...", StatusManager.TYPE.ERROR); }
+		if(!_preferenceManager || !_sceneManager || !_inputManager || !_dataManager || !_soundManager || !_windowManager || !_scoreManager || !_gameManager || !_languageManager) { if(_statusManager) { Status.Display("WELDAVIK_Managers: Couldn't find one of the managers...", StatusManager.TYPE.ERROR); } else { Debug.Log("WELDAVIK_Managers: Couldn't find one of the managers..."); } }
 		
 		// Persistence for this gameObject
 		DontDestroyOnLoad(gameObject);		

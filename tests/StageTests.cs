@@ -263,5 +263,7 @@ public class StageTests
 		Assert.False(WELDAVIK_Managers.Sound.HasGameAssets);
 		Assert.True(WELDAVIK_Managers.Sound.HasMenuAssets);
 		Assert.True(s.Shows("sound Taiko_Light_Perc (loop, volume 0.60)") && !s.Shows("sound stageMusic"));
+		s.Do("tap mainStartGameButton", "tap startNoviceButton", "wait 1", "key Escape", "tap panelYesButton", "wait 3");
+		Assert.True(s.Shows("sound Taiko_Light_Perc (loop, volume 0.60)") && WELDAVIK_Managers.Sound.HasMenuAssets);
 	}
 }
