@@ -249,10 +249,10 @@ public class BalanceSceneController : MonoBehaviour
 		{
 			// Engine pitch rises with how far the rig moved along Z since last frame plus the
 			// balance level, capped at 2; e.g. a 0.1 move at level 0.5 gives 1.6.
-			float pitch = lagendaRig.transform.localPosition.z;
+			float position = lagendaRig.transform.localPosition.z;
 
-			_bikeEngine.pitch = Mathf.Abs(_previousPosition - pitch) + 1f + _balanceLevel;
-			_previousPosition = pitch;
+			_bikeEngine.pitch = Mathf.Abs(_previousPosition - position) + 1f + _balanceLevel;
+			_previousPosition = position;
 			
 			if (_bikeEngine.pitch > 2f)
 			{

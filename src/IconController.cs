@@ -17,31 +17,31 @@ public class IconController : MonoBehaviour
     /// </summary>
     public void SetIcon()
     {
-        bool manualGear = false;
+        bool leftHand = false;
         int iconIndex = 0;
 
         if (WELDAVIK_Managers.Preferences.Data.Drive == InputManager.DRIVE.LEFT_HAND)
         {
-            manualGear = true;
+            leftHand = true;
         }
 
         // which icon mode are we dealing with -> check settings:
-        if (!manualGear && WELDAVIK_Managers.Preferences.Data.Controller == InputManager.MODE.TOUCH_GYRO)
+        if (!leftHand && WELDAVIK_Managers.Preferences.Data.Controller == InputManager.MODE.TOUCH_GYRO)
         {
             // CONSOLE: tilt + right hand
             iconIndex = 2;
         }
-        else if (!manualGear && WELDAVIK_Managers.Preferences.Data.Controller == InputManager.MODE.TOUCH_ONLY)
+        else if (!leftHand && WELDAVIK_Managers.Preferences.Data.Controller == InputManager.MODE.TOUCH_ONLY)
         {
             // CONSOLE: screen + right hand
             iconIndex = 0;
         }
-        else if (manualGear && WELDAVIK_Managers.Preferences.Data.Controller == InputManager.MODE.TOUCH_GYRO)
+        else if (leftHand && WELDAVIK_Managers.Preferences.Data.Controller == InputManager.MODE.TOUCH_GYRO)
         {
             // CONSOLE: tilt + left hand
             iconIndex = 3;
         }
-        else if (manualGear && WELDAVIK_Managers.Preferences.Data.Controller == InputManager.MODE.TOUCH_ONLY)
+        else if (leftHand && WELDAVIK_Managers.Preferences.Data.Controller == InputManager.MODE.TOUCH_ONLY)
         {
             // CONSOLE: screen + left hand
             iconIndex = 1;

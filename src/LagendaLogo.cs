@@ -20,18 +20,18 @@ public class LagendaLogo : MonoBehaviour
 	{
         // Needs scene objects with exactly these names, or the SetTexture calls below throw.
         // Languages other than the two cases keep the default textures.
-        GameObject o1 = GameObject.Find("SerbaBaru");
-        GameObject o2 = GameObject.Find("RasakanBezanya");
+        GameObject allNewObject = GameObject.Find("SerbaBaru");
+        GameObject feelTheDifferenceObject = GameObject.Find("RasakanBezanya");
         
         switch (WELDAVIK_Managers.Preferences.Data.Language)
         {
             case LanguageManager.MODE.ENGLISH:
-                o1.renderer.material.SetTexture("_MainTex", allNew[0]);
-                o2.renderer.material.SetTexture("_MainTex", feelTheDifference[0]);
+                allNewObject.renderer.material.SetTexture("_MainTex", allNew[0]);
+                feelTheDifferenceObject.renderer.material.SetTexture("_MainTex", feelTheDifference[0]);
                 break;
             case LanguageManager.MODE.BAHASA_MALAY:
-                o1.renderer.material.SetTexture("_MainTex", allNew[1]);
-                o2.renderer.material.SetTexture("_MainTex", feelTheDifference[1]);
+                allNewObject.renderer.material.SetTexture("_MainTex", allNew[1]);
+                feelTheDifferenceObject.renderer.material.SetTexture("_MainTex", feelTheDifference[1]);
                 break;
         }
 	}

@@ -263,12 +263,12 @@ public class MenuStage : MonoBehaviour
 
     public void BalanceActiveDelayed()
     {
-        StartCoroutine(DelayAndActivateBalace(4.0f));
+        StartCoroutine(DelayAndActivateBalance(4.0f));
     }
 
     //--------------------------------------
 
-    System.Collections.IEnumerator DelayAndActivateBalace(float t)
+    System.Collections.IEnumerator DelayAndActivateBalance(float t)
     {
         yield return new WaitForSeconds(t);
 
@@ -597,10 +597,10 @@ public class MenuStage : MonoBehaviour
                 {
                     // Offsets are in device pixels from where the drag began; going beyond 200 on
                     // either axis cancels the drag and lets the throttle decay.
-                    float TmpX = parms.ptr.origPos.x - parms.ptr.devicePos.x;
-                    float TmpY = parms.ptr.origPos.y - parms.ptr.devicePos.y;
+                    float offsetX = parms.ptr.origPos.x - parms.ptr.devicePos.x;
+                    float offsetY = parms.ptr.origPos.y - parms.ptr.devicePos.y;
 
-                    if (TmpX < -200 || TmpX > 200 || TmpY < -200 || TmpY > 200)
+                    if (offsetX < -200 || offsetX > 200 || offsetY < -200 || offsetY > 200)
                     {
                         _accelDropped = true;
                         accelButtonBg.SetState(0);

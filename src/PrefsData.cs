@@ -27,9 +27,9 @@ public class PrefsData : ISerializable
         this._softwareAuthor  = (string)info.GetValue("SoftwareAuthor", typeof(string));
         // The key names differ from the property names: VoiceLevel, FxLevel and MusicLevel map to
         // VoiceFxLevel, SoundFxLevel and SoundMusicLevel.
-        __voiceFxLevel        = (float)info.GetValue("VoiceLevel", typeof(float));
-        __soundFxLevel        = (float)info.GetValue("FxLevel", typeof(float));
-        __soundMusicLevel     = (float)info.GetValue("MusicLevel", typeof(float));
+        _voiceFxLevel         = (float)info.GetValue("VoiceLevel", typeof(float));
+        _soundFxLevel         = (float)info.GetValue("FxLevel", typeof(float));
+        _soundMusicLevel      = (float)info.GetValue("MusicLevel", typeof(float));
 	}
 
     public void GetObjectData(SerializationInfo info, StreamingContext context)
@@ -45,9 +45,9 @@ public class PrefsData : ISerializable
         info.AddValue("SoftwareName", this._softwareName);
         info.AddValue("SoftwareVersion", this._softwareVersion);
         info.AddValue("SoftwareAuthor", this._softwareAuthor);
-        info.AddValue("VoiceLevel", this.__voiceFxLevel);
-        info.AddValue("FxLevel", this.__soundFxLevel);
-        info.AddValue("MusicLevel", this.__soundMusicLevel);
+        info.AddValue("VoiceLevel", this._voiceFxLevel);
+        info.AddValue("FxLevel", this._soundFxLevel);
+        info.AddValue("MusicLevel", this._soundMusicLevel);
 	}
     
     // member data --
@@ -63,40 +63,40 @@ public class PrefsData : ISerializable
             _fileVersion = value;
         }
     }
-    private float __voiceFxLevel;
+    private float _voiceFxLevel;
     public float VoiceFxLevel
     {
         get
         {
-            return __voiceFxLevel;
+            return _voiceFxLevel;
         }
         set
         {
-            __voiceFxLevel = value;
+            _voiceFxLevel = value;
         }
     }
-    private float __soundFxLevel;
+    private float _soundFxLevel;
     public float SoundFxLevel
     {
         get
         {
-            return __soundFxLevel;
+            return _soundFxLevel;
         }
         set
         {
-            __soundFxLevel = value;
+            _soundFxLevel = value;
         }
     }
-    private float __soundMusicLevel;
+    private float _soundMusicLevel;
     public float SoundMusicLevel
     {
         get
         {
-            return __soundMusicLevel;
+            return _soundMusicLevel;
         }
         set
         {
-            __soundMusicLevel = value;
+            _soundMusicLevel = value;
         }
     }
     private LanguageManager.MODE _language;

@@ -18,15 +18,15 @@ public class RalleriaLogo : MonoBehaviour
 	{
         // Needs a scene object named RalleriaPresents. Languages other than the two cases keep its
         // default texture.
-        GameObject o1 = GameObject.Find("RalleriaPresents");
+        GameObject presentsObject = GameObject.Find("RalleriaPresents");
 
         switch (WELDAVIK_Managers.Preferences.Data.Language)
         {
             case LanguageManager.MODE.ENGLISH:
-                o1.renderer.material.SetTexture("_MainTex", presents[0]);
+                presentsObject.renderer.material.SetTexture("_MainTex", presents[0]);
                 break;
             case LanguageManager.MODE.BAHASA_MALAY:
-                o1.renderer.material.SetTexture("_MainTex", presents[1]);
+                presentsObject.renderer.material.SetTexture("_MainTex", presents[1]);
                 break;
         }
 	}

@@ -83,39 +83,39 @@ public class SelectBike : MonoBehaviour
 
     public void ChangeBikeNext()
     {
-		int maxMatArraySize;
+		int maxMatIndex;
 		
         // While stage index 2 is locked, the last material is left out of the cycle. With 5 mats,
         // indexes run 0–3 when locked and 0–4 when unlocked.
         if (WELDAVIK_Managers.Data.PlayerData.StageResults[2].Mode  != StageResult.MODE.LOCKED)
 		{
-			maxMatArraySize = mats.Length - 1;
+			maxMatIndex = mats.Length - 1;
 		}
 		else
 		{
-			maxMatArraySize = mats.Length - 2;
+			maxMatIndex = mats.Length - 2;
 		}
 		
         // Wraps to 0 past the last allowed index. An index already above the limit, such as one
         // loaded from a save, also wraps.
-        _index = (_index >= maxMatArraySize) ? 0 : _index + 1;
+        _index = (_index >= maxMatIndex) ? 0 : _index + 1;
         UpdateBikeColor();
     }
 
     public void ChangeBikePrevious()
     {
-		int maxMatArraySize;
+		int maxMatIndex;
 		
         if (WELDAVIK_Managers.Data.PlayerData.StageResults[2].Mode != StageResult.MODE.LOCKED)
 		{
-			maxMatArraySize = mats.Length - 1;
+			maxMatIndex = mats.Length - 1;
 		}
 		else
 		{
-			maxMatArraySize = mats.Length - 2;
+			maxMatIndex = mats.Length - 2;
 		}
 		
-        _index = (_index <= 0) ? maxMatArraySize : _index - 1;
+        _index = (_index <= 0) ? maxMatIndex : _index - 1;
         UpdateBikeColor();
     }
 

@@ -38,7 +38,7 @@ public class SoundManager : MonoBehaviour
 	/// Target volumes that play calls set and the menu fade-in moves back towards.
 	/// </summary>
 	private float _menuMusicVolume = 0.6f;
-	private float _menuSoundFxVloume = 0.6f;
+	private float _menuSoundFxVolume = 0.6f;
 	private float _menuTornadoHighVolume = 0.1f;
 	private float _menuTornadoBassVolume = 0.2f;
 	private float _gameMusicVolume = 0.65f;
@@ -302,7 +302,7 @@ public class SoundManager : MonoBehaviour
 		if ( menuThunder )
 		{
 			_menuSoundFx.clip = menuThunder;
-			_menuSoundFx.volume = _menuSoundFxVloume;
+			_menuSoundFx.volume = _menuSoundFxVolume;
 			_menuSoundFx.loop = false;
 			_menuSoundFx.Play();
 		}

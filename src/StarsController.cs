@@ -12,7 +12,7 @@ public class StarsController : MonoBehaviour
 	{
 	}
 
-    public void SetStars(int numb)
+    public void SetStars(int stars)
     {
         // The stage field indexes StageResults directly, so it must be in range for the player's
         // list.
@@ -21,9 +21,9 @@ public class StarsController : MonoBehaviour
             starPanel.SetActive(true);
 
             // Values outside 0–3 keep the previous texture, and starTexture needs four entries.
-            if (numb >= 0 && numb <= 3)
+            if (stars >= 0 && stars <= 3)
             {
-                _stars = numb;
+                _stars = stars;
                 starPanel.renderer.material.SetTexture("_MainTex", starTexture[_stars]);
             }
         }
