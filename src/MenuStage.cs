@@ -1007,10 +1007,8 @@ public class MenuStage : MonoBehaviour
 
         resultsTextPlayer_Time.Text = WELDAVIK_Managers.Score.CurrentTimer.ToString("F2") + " secs";
 
-        float tmpTime = WELDAVIK_Managers.Score.CurrentTimer;
-
         // A finish under 60 seconds earns a flat 100 points.
-        if (tmpTime < 60)
+        if (WELDAVIK_Managers.Score.CurrentTimer < 60)
         {
             WELDAVIK_Managers.Score.PointsUpdate(100);
         }

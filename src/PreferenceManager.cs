@@ -26,8 +26,7 @@ public class PreferenceManager : MonoBehaviour {
 
 	/* Local Accessors */
 	public bool StatusDisplay {
-		// Always returns false and does not read STATUS_DISPLAY.
-		get {return false;}
+		get {return STATUS_DISPLAY;}
 	}
 	public PrefsData Data {
 		get {return _data;}

@@ -141,14 +141,14 @@ public class RiderController : MonoBehaviour
 		{
 			case MODE.GUY_ONLY:
 			{
-				for(int i = 0; i < (int)womanParts.Length; i++)				
+				for(int i = 0; i < womanParts.Length; i++)				
 					womanParts[i].SetActive(false);
 				
 				break;
 			}
 			case MODE.BOTH:
 			{
-				for(int i = 0; i < (int)womanParts.Length; i++)				
+				for(int i = 0; i < womanParts.Length; i++)				
 					womanParts[i].SetActive(true);
 				
 				break;

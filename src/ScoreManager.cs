@@ -255,8 +255,7 @@ public class ScoreManager : MonoBehaviour {
 	{
 		// Rounds upward, so a value of 0.1 still adds 1 point of damage, and a value of -0.9 adds
 		// nothing.
-		int temp = (int)System.Math.Ceiling (val);
-		DamageUpdate (temp);
+		DamageUpdate ((int)System.Math.Ceiling (val));
 	}
 
 	/* Crash Function */

@@ -64,15 +64,15 @@ public class SoundManager : MonoBehaviour
 	/// </summary>
 	void Awake()
 	{
-		_menuSounds = gameObject.AddComponent<AudioSource>() as AudioSource;
-		_menuMusic = gameObject.AddComponent<AudioSource>() as AudioSource;
+		_menuSounds = gameObject.AddComponent<AudioSource>();
+		_menuMusic = gameObject.AddComponent<AudioSource>();
 		
-		_menuSoundFx = gameObject.AddComponent<AudioSource>() as AudioSource;
-		_menuTornadoHigh = gameObject.AddComponent<AudioSource>() as AudioSource;
-		_menuTornadoBass = gameObject.AddComponent<AudioSource>() as AudioSource;
+		_menuSoundFx = gameObject.AddComponent<AudioSource>();
+		_menuTornadoHigh = gameObject.AddComponent<AudioSource>();
+		_menuTornadoBass = gameObject.AddComponent<AudioSource>();
 		
-		_gameMusic = gameObject.AddComponent<AudioSource>() as AudioSource;
-		_gameSounds = gameObject.AddComponent<AudioSource>() as AudioSource;
+		_gameMusic = gameObject.AddComponent<AudioSource>();
+		_gameSounds = gameObject.AddComponent<AudioSource>();
 
 		_menuSounds.playOnAwake = false;
 		_gameMusic.playOnAwake = false;
