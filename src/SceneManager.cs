@@ -50,9 +50,9 @@ public class SceneManager : MonoBehaviour {
 		get {return _currentScene;}
 	}
 	
-	public void SetScene (SCENE gs)
+	public void SetScene (SCENE scene)
 	{
-		_currentScene = gs;
+		_currentScene = scene;
 		
 		switch (_currentScene) {
 		case SCENE.MENU_INTRO:
